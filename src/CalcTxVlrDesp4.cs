@@ -1,0 +1,76 @@
+using TELVOVIO.Util;
+using TELVOVIO.Dados;
+
+namespace TELVOVIO.Calc
+{
+    /// <summary>
+    /// Charges a percentage of the value already computed for Despesa4.
+    /// </summary>
+    public class CalcTxVlrDesp4 : ICalcDespesa
+    {
+
+        protected double valor;
+        protected IDadosCalc DadosCalc;
+        public IDespesa despesa;
+        private double valorpercent;
+        #region Propriedades
+        /// <summary>
+        /// <para>Propriedade com o objeto despesa</para>
+        /// </summary>
+        public IDespesa Despesa
+        {
+            get
+            {
+                return this.despesa;
+            }
+            set
+            {
+                this.despesa = value;
+            }
+        }
+
+
+        /// <summary>
+        /// Propriedade que retorna o valor calculado 
+        /// </summary>
+        public double ValorCalculado
+        {
+            get
+            {
+                return this.valor;
+            }
+        }
+
+        #endregion Fim Propriedades
+
+        #region CONSTRUTORES
+
+        /// <summary> 
+        /// Construtor da classe  
+        /// </summary> 
+        /// <param name="pDadosCalc"> Dados de clculo da operao</param> 
+        /// <param name="pValorPercent"> Percentual TDC</param> 
+        public CalcTxVlrDesp4(IDadosCalc pDadosCalc, double pValorPercent)
+        {
+
+            this.valorpercent = pValorPercent;
+            this.DadosCalc = pDadosCalc;
+        }
+
+        #endregion Fim Construtores
+
+        #region MTODOS
+
+        /// <summary> 
+        /// <para>Mtodo que realiza o calculo do valor da despesa</para> 
+        /// </summary> 
+        public void Calcular()
+        {
+            // Despesa4 must be calculated before this expense, because its ValorCalculado is the
+            // base. Despesa must be set, for Financiar.
+            this.valor = Matemati.L_TaxaSobreValor(this.DadosCalc.Despesa4.ValorCalculado, this.valorpercent, this.Despesa.Financiar);
+        }
+
+        #endregion Fim Mtodos		
+    }
+}
