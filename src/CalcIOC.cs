@@ -911,17 +911,17 @@ namespace TELVOVIO.Calc
         {
             // Uses the dedicated tax due dates when any are provided; otherwise the installment
             // due dates.
-            DateTime[] pVtDtVcto = Despesa.DadosCalc.VtDtVctoIOC.Length == 0 ? Despesa.DadosCalc.VtDtVcto : Despesa.DadosCalc.VtDtVctoIOC;
+            DateTime[] pVtDtVcto = Despesa.DadosCalc.IocDueDates.Length == 0 ? Despesa.DadosCalc.DueDates : Despesa.DadosCalc.IocDueDates;
             //O valor da operação para concessão de desconto de IOC será o valor calculado a partir do valor solicitado. Se não houver valor solicitado, utiliza-se o valor operado.
             //Adição feita em 17/07/2013
             double vlrOperLmtApurIOFRed = ValorOperAliqIOFRd;
             // The value used to test the reduction limit is picked in order: the explicit value,
             // then the requested value, then the operated value.
             if (vlrOperLmtApurIOFRed == 0)
-                vlrOperLmtApurIOFRed = Despesa.DadosCalc.VlrSol;
+                vlrOperLmtApurIOFRed = Despesa.DadosCalc.RequestedAmount;
             if (vlrOperLmtApurIOFRed == 0)
-                vlrOperLmtApurIOFRed = Despesa.DadosCalc.VlrOpcz;
-            Calcular(Despesa.DadosCalc.DtBase, Despesa.DadosCalc.QtdParc, Despesa.DadosCalc.VlrSol, Despesa.DadosCalc.VlrOpcz, Despesa.DadosCalc.TxJurosCL, Despesa.DadosCalc.TpJr, pVtDtVcto, Despesa.DadosCalc.VtVlrParc, Despesa.DadosCalc.VtVlrPrincParc, vlrOperLmtApurIOFRed);
+                vlrOperLmtApurIOFRed = Despesa.DadosCalc.OptionAmount;
+            Calcular(Despesa.DadosCalc.DtBase, Despesa.DadosCalc.InstallmentCount, Despesa.DadosCalc.RequestedAmount, Despesa.DadosCalc.OptionAmount, Despesa.DadosCalc.TxJurosCL, Despesa.DadosCalc.InterestType, pVtDtVcto, Despesa.DadosCalc.InstallmentAmounts, Despesa.DadosCalc.VtVlrPrincParc, vlrOperLmtApurIOFRed);
         }
         public void Calcular(DateTime pDatabase, int pQtdParcela, Double pValorOpcz, Double pTxJurosCL, Juros pTpJr, DateTime[] pVtDtVctoIoc, double[] pVtVlrParc, double[] pVtVlrPrincParc)
         {

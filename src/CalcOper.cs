@@ -325,7 +325,7 @@ namespace TELVOVIO.Calc
                 if (vrlrefinanciamento == 0)
                     foreach (Liberacao t in Liberacoes)
                         if (t.TpBene == "BC")
-                            vrlrefinanciamento += t.VlrLib;
+                            vrlrefinanciamento += t.ReleasedAmount;
 
                 return vrlrefinanciamento;
             }
@@ -576,7 +576,7 @@ namespace TELVOVIO.Calc
 
 
         /// <summary>
-        /// Sets TxJurosAP. C_ClcNenhuma keeps it as it is; C_ClcIRR replaces it with the IRR of the
+        /// Sets TxJurosAP. C_PropriaTx keeps it as it is; C_ClcIRR replaces it with the IRR of the
         /// installments, rounded to 4 decimals. A zero or negative operation value gives a rate of
         /// 0.
         /// </summary>
@@ -584,7 +584,7 @@ namespace TELVOVIO.Calc
             IDadosCalc pCalcOper, ClTaxa pTpClcTaxa)
         {
             double vm_Mm = 0;
-            if (pTpClcTaxa == ClTaxa.C_ClcNenhuma)
+            if (pTpClcTaxa == ClTaxa.C_PropriaTx)
             {
                 vm_Mm = pCalcOper.TxJurosAP;
             }
@@ -660,7 +660,7 @@ namespace TELVOVIO.Calc
             IDadosCalc pCalcOper)
         {
             double vm_Vlr = 0;
-            if (pTpCalculo.TpClcOpCz == ClPrincipal.C_FatorPriceSobreVlrOPM)
+            if (pTpCalculo.TpClcOpCz == ClPrincipal.C_ProprioPricipal)
                 vm_Vlr = pCalcOper.OptionAmount;
             else if (pTpCalculo.TpClcOpCz == ClPrincipal.C_IgualLiberado)
             {
@@ -725,13 +725,13 @@ namespace TELVOVIO.Calc
 
         /// <summary>
         /// Derives RequestedAmount (or, in price modes, OptionAmount) from the other side, then
-        /// always rounds the released amount to cents. C_IgualPeloFinanciado leaves everything
+        /// always rounds the released amount to cents. C_ProprioLiberado leaves everything
         /// unchanged except that rounding.
         /// </summary>
         public static void L_ClcLib(FormaDaExecucaoDoCalculo pTpCalculo,
             IDadosCalc pCalcOper, Price pTpPrince)
         {
-            if (pTpCalculo.TpClcLib != ClLiberado.C_IgualPeloFinanciado)
+            if (pTpCalculo.TpClcLib != ClLiberado.C_ProprioLiberado)
             {
                 if (pTpCalculo.TpClcLib == ClLiberado.C_IgualPrincipalOP)
                     pCalcOper.RequestedAmount = pCalcOper.OptionAmount;
@@ -766,7 +766,7 @@ namespace TELVOVIO.Calc
                     double vm_VlrLibPric = pCalcOper.VlrParc /
                         pTpPrince.price -
                         pCalcOper.TacFee.ValorCalculado; // OU PMT/price
-                    if (pTpCalculo.TpVlrPr != ClTpValor.C_IgualLibeOP)
+                    if (pTpCalculo.TpVlrPr != ClTpValor.C_Inexistente)
                     {
                         if (pTpCalculo.TpVlrPr == ClTpValor.C_PrincipalOp)
                             pCalcOper.OptionAmount = vm_VlrLibPric;
@@ -819,7 +819,7 @@ namespace TELVOVIO.Calc
                             pCalcOper.Seguro.Isentar == false)
                             vm_VlrOpcz +=
                                 pCalcOper.Seguro.ValorCalculado;
-                    if (pTpCalculo.TpVlrPr != ClTpValor.C_IgualLibeOP)
+                    if (pTpCalculo.TpVlrPr != ClTpValor.C_Inexistente)
                     {
                         if (pTpCalculo.TpVlrPr == ClTpValor.C_PrincipalOp)
                             pCalcOper.OptionAmount = vm_VlrOpcz;
@@ -1123,7 +1123,7 @@ namespace TELVOVIO.Calc
         {
             if (Vm_Zerar)
             {
-                if (pTpCalculo.TpMeta == ClVlrMeta.C_MtOperacao)
+                if (pTpCalculo.TpMeta == ClVlrMeta.C_MtPrincipalOP)
                 {
                     pCalcOper.OptionAmount = 0;
                 }
@@ -1137,7 +1137,7 @@ namespace TELVOVIO.Calc
                 }
             }
 
-            if (pTpCalculo.TpMeta == ClVlrMeta.C_MtOperacao)
+            if (pTpCalculo.TpMeta == ClVlrMeta.C_MtPrincipalOP)
                 return pCalcOper.OptionAmount;
             else if (pTpCalculo.TpMeta == ClVlrMeta.C_MtLibereadoOP)
                 return pCalcOper.RequestedAmount;
@@ -1240,7 +1240,7 @@ namespace TELVOVIO.Calc
                         if (Si_ObjRef > Ss_ValCalc)
                         {
                             if (pTpCalculo.TpMeta ==
-                                ClVlrMeta.C_MtOperacao)
+                                ClVlrMeta.C_MtPrincipalOP)
                             {
                                 ComputeOperationValue(pTpCalculo, pCalcOper);
                             }
@@ -1489,7 +1489,7 @@ namespace TELVOVIO.Calc
             IDadosCalc Cp_Valores, Price Cp_Price, double[] Cp_VtPerc)
         {
             double Vm_VlrOpcz = 0;
-            if (Cp_Calculo.TpVlrPr == ClTpValor.C_IgualLibeOP)
+            if (Cp_Calculo.TpVlrPr == ClTpValor.C_Inexistente)
             {
             }
             else if (Cp_Calculo.TpVlrPr == ClTpValor.C_PrincipalOp)
@@ -1519,7 +1519,7 @@ namespace TELVOVIO.Calc
             // difference from OptionAmount only when that difference is below 0.005 per
             // installment. Example: 3 × 333.33 against 1000.00 leaves 0.01 < 0.015, so the last
             // installment becomes 333.34.
-            if (Cp_Calculo.TpClcParc == ClParcela.ParcelaCheia)
+            if (Cp_Calculo.TpClcParc == ClParcela.ProprioVlrPar)
             {
                 // Passa o valor da Parcela, nao divide pelo numero de parcelas
                 Cp_Valores.VlrParc = Matemati.L_Round(Cp_Valores.VlrParc, 2);
@@ -1739,8 +1739,8 @@ namespace TELVOVIO.Calc
                 double vm_VlrPer =
                     CalcUtil.InterestPeriodDays(Cp_Valores.InterestType.TpPer);
                 // Falls back to the released amount when the operation value is zero. The
-                // installments are shares weighted by Cp_VtPerc and then rescaled so that they sum
-                // to the gross value.
+                // installments are shares weighted by Cp_VtPerc and then rescaled so that their
+                // present values sum to the gross value.
                 double vm_VlrBruto = Cp_Valores.OptionAmount != 0
                     ? Cp_Valores.OptionAmount
                     : Convert.ToDouble(Cp_Valores.RequestedAmount);
@@ -1758,8 +1758,8 @@ namespace TELVOVIO.Calc
                                         Cp_Valores.DueDates[vm_I]
                                             .Subtract(Cp_Valores.DtBase)
                                             .TotalDays
-                                    ) /
-                        vm_VlrPer);
+                                    /
+                        vm_VlrPer));
                     vm_Total += Cp_Valores.InstallmentAmounts[vm_I];
                 }
 
@@ -1775,7 +1775,7 @@ namespace TELVOVIO.Calc
                             Matemati.FinancialReturnType.Periodo,
                             Cp_Valores.DueDates[vm_I]
                                 .Subtract(Cp_Valores.DtBase).TotalDays
-                        ) / vm_VlrPer, 2);
+                        / vm_VlrPer), 2);
                 }
             }
             else if (Cp_Calculo.TpClcParc == ClParcela.ProprioVtParc)

@@ -88,7 +88,12 @@ namespace TELVOVIO.Calc
 
         C_JrCom,
 
-        C_PrJrCom
+        C_PrJrCom,
+
+        /// <summary>
+        /// Principal fora da repactuação
+        /// </summary>
+        C_OutAu
 
     }
 }

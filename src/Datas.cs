@@ -443,23 +443,23 @@ namespace TELVOVIO.Calc
             while (Vm_NrVctoP < Av_QtddParc)
             {
                 // Interest dates earlier than the current principal date go in first as
-                // interest-only. Index 0 is left for the caller's first date, which is why the
-                // loop increments before writing. Av_QtdC caps how many interest dates are taken.
-                while (Av_VtVctoPr[Vm_NrVctoP] > Av_VtVctoJr[Vm_NrVctoN_] && Av_VtVctoJr[Vm_NrVctoN_] != DateTime.MinValue && (Av_QtdC <= 0 || (Vm_NrVctoN_ <= Av_QtdC)))
+                // interest-only, each at the next free index, until the interest dates run out.
+                // Av_QtdC caps how many interest dates are taken.
+                while (Vm_NrVctoN_ < Av_VtVctoJr.Length && Av_VtVctoPr[Vm_NrVctoP] > Av_VtVctoJr[Vm_NrVctoN_] && Av_VtVctoJr[Vm_NrVctoN_] != DateTime.MinValue && (Av_QtdC <= 0 || (Vm_NrVctoN_ <= Av_QtdC)))
                 {
-                    Vm_NrVctoAg_++;
-                    if (Vm_NrVctoAg_ <= Av_QtddParc)
+                    if (Vm_NrVctoAg_ < Av_QtddParc)
                     {
                         Av_VtVcto[Vm_NrVctoAg_] = Av_VtVctoJr[Vm_NrVctoN_];
                         Av_VtTpParc[Vm_NrVctoAg_] = ClTpParc.Interest;
                     }
+                    Vm_NrVctoAg_++;
                     Vm_NrVctoN_++;
                 }
-                if (Vm_NrVctoAg_ <= Av_QtddParc)
+                if (Vm_NrVctoAg_ < Av_QtddParc)
                 {
                     // An interest date equal to the principal date becomes a single combined
                     // installment.
-                    if (Av_VtVctoPr[Vm_NrVctoP] == Av_VtVctoJr[Vm_NrVctoN_])
+                    if (Vm_NrVctoN_ < Av_VtVctoJr.Length && Av_VtVctoPr[Vm_NrVctoP] == Av_VtVctoJr[Vm_NrVctoN_])
                     {
                         Av_VtVcto[Vm_NrVctoAg_] = Av_VtVctoJr[Vm_NrVctoN_];
                         Av_VtTpParc[Vm_NrVctoAg_] = ClTpParc.PrincipalWithInterest;

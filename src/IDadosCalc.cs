@@ -1,5 +1,4 @@
 using System;
-using ExcelFinancialFunctions;
 using TELVOVIO.Util;
 
 namespace TELVOVIO.Calc

@@ -1,0 +1,10 @@
+namespace TELVOVIO.Dados
+{
+    /// <summary>
+    /// Ambiente cujo banco de dados é lido.
+    /// </summary>
+    public enum Ambiente
+    {
+        SistemaPadrao
+    }
+}
