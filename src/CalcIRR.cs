@@ -355,10 +355,7 @@ namespace TELVOVIO.Calc
                 if (pCalcOper.InterestType.TpSC == InterestSystemKind.C_Simples)
                 {
                     double digitalPeriod = CalcUtil.InterestPeriodDays(pCalcOper.InterestType.TpPer);
-                    // The simple path receives every due date, while the compound path receives
-                    // only the filtered dates. The callee takes its count of flows from those
-                    // dates.
-                    taxaAux = ComputeIrrSimple(vlrAux, pCalcOper.DtBase, result, pCalcOper.DueDates, taxa, digitalPeriod, pDUDC,
+                    taxaAux = ComputeIrrSimple(vlrAux, pCalcOper.DtBase, result, VtVctoFilt, taxa, digitalPeriod, pDUDC,
                                      Fv_CodPrc, ClFmJuros.C_PorDentro);
                 }
                 else

@@ -36,6 +36,7 @@ namespace TELVOVIO.Calc
             Juros Pm_RegParamJr = new Juros();
             Pm_RegParamJr.FmJuros = ClFmJuros.C_PorDentro;
             Pm_RegParamJr.TpPer = ClPerJr.C_JrAnual;
+            Pm_RegParamJr.TpSC = InterestSystemKind.C_Composto;
 
             // Principals are split using the IRR of the level installments, so discounting them
             // returns the notional value.
@@ -46,7 +47,7 @@ namespace TELVOVIO.Calc
             CalcIOC Pm_CalcIOC = new CalcIOC(IocKind.Ioc2219);
             CalcIOC.PmEmpr pO_PermisDifIoc = CalcIOC.PmEmpr.Normal;
 
-            Pm_CalcIOC.aliqIoc = CalcIOC.L_ObterAlicotaIOC(IocKind.Ioc2219, CalcIOC.PersonKind.Fisica,
+            Pm_CalcIOC.aliqIoc = CalcIOC.L_ObterAlicotaIOC(IocKind.Ioc2219, Pp_TpFJ == 'J' ? CalcIOC.PersonKind.Juridica : CalcIOC.PersonKind.Fisica,
                 Pp_DtBase, 0.0, string.Empty, ref pO_PermisDifIoc, Pm_CalcIOC.ParamIoc);
             // The tax helper reads per-installment slots, so the array is sized to the count and
             // zeroed first.

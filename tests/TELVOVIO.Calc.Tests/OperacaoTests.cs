@@ -172,6 +172,22 @@ namespace TELVOVIO.Calc.Tests
             Assert.Equal(0, vm_Oper.InstallmentAmounts[2]);
             Assert.Equal(vm_Oper.InstallmentAmounts[0], vm_Oper.InstallmentAmounts[3], 2);
             Assert.Equal(vm_Oper.OptionAmount, ValorPresente(vm_Oper, 2), 1);
+
+            // Em juros simples, a sobra se divide só pelas parcelas a calcular.
+            vm_Oper = NovaOperacao(5, ClParcela.FluxoVarSEmb);
+            vm_Oper.RequestedAmount = 6000;
+            vm_Oper.InterestType.TpSC = InterestSystemKind.C_Simples;
+            vm_Oper.InstallmentAmounts[2] = 1500;
+
+            vm_Oper.Calcular();
+
+            double vm_Pv = 0;
+            for (int vm_I = 0; vm_I < 5; vm_I++)
+                vm_Pv += vm_Oper.InstallmentAmounts[vm_I] / (1 + 0.02 * (vm_Oper.DueDates[vm_I] - vm_Oper.DtBase).TotalDays / 30);
+            Assert.Equal(1500, vm_Oper.InstallmentAmounts[2]);
+            Assert.Equal(vm_Oper.InstallmentAmounts[0], vm_Oper.InstallmentAmounts[4], 2);
+            Assert.Equal(vm_Oper.OptionAmount, vm_Pv, 0.05);
+            Assert.Equal(2, vm_Oper.TxJurosAP, 2);
         }
 
         [Fact]

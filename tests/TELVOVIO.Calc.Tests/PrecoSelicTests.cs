@@ -21,14 +21,18 @@ namespace TELVOVIO.Calc.Tests
                 double vm_Meio = (vm_Min + vm_Max) / 2;
                 if (vm_Dias.Sum(d => vm_Parcela / Math.Pow(1 + vm_Meio, d / 360)) > 1000000) vm_Min = vm_Meio; else vm_Max = vm_Meio;
             }
-            // O principal de cada parcela desconta essa taxa em juros simples; a sobra vai para a última.
-            double[] vm_Principal = vm_Dias.Select(d => Math.Round(vm_Parcela / (1 + vm_Min * d / 360), 2)).ToArray();
+            // O principal de cada parcela desconta essa taxa em juros compostos; a sobra vai para a última.
+            double[] vm_Principal = vm_Dias.Select(d => Math.Round(vm_Parcela / Math.Pow(1 + vm_Min, d / 360), 2)).ToArray();
             vm_Principal[11] += 1000000 - vm_Principal.Sum();
-            double vm_Iof = 3800 + vm_Dias.Select((d, i) => vm_Principal[i] * 0.000082 * d).Sum();
+            // Pessoa física: 0,0082% ao dia; jurídica: 0,0041% ao dia. Ambas com 0,38% fixo.
+            foreach ((char vm_TpFJ, double vm_Diaria) in new[] { ('F', 0.000082), ('J', 0.000041) })
+            {
+                double vm_Iof = 3800 + vm_Dias.Select((d, i) => vm_Principal[i] * vm_Diaria * d).Sum();
 
-            double vm_Preco = new ClcPrice().CalcPrice(12, 0, 0, 'F', 2, vm_Base);
+                double vm_Preco = new ClcPrice().CalcPrice(12, 0, 0, vm_TpFJ, 2, vm_Base);
 
-            Assert.Equal(vm_Fator * 1000000 / (1000000 - vm_Iof), vm_Preco, 7);
+                Assert.Equal(vm_Fator * 1000000 / (1000000 - vm_Iof), vm_Preco, 7);
+            }
         }
 
         private static CalcSelic Selic(string pTpTx = "", double pTxNet = 0, double pRedutor = 0)
