@@ -32,7 +32,11 @@ namespace TELVOVIO.Calc.Tests
         {
             double vm_Pv = 0;
             for (int vm_I = 0; vm_I < pOper.InstallmentCount; vm_I++)
-                vm_Pv += pOper.InstallmentAmounts[vm_I] / Math.Pow(1 + pTaxaMes / 100, (pOper.DueDates[vm_I] - pOper.DtBase).TotalDays / 30);
+            {
+                double vm_Meses = (pOper.DueDates[vm_I] - pOper.DtBase).TotalDays / 30;
+                vm_Pv += pOper.InstallmentAmounts[vm_I] / (pOper.InterestType.TpSC == InterestSystemKind.C_Simples
+                    ? 1 + pTaxaMes / 100 * vm_Meses : Math.Pow(1 + pTaxaMes / 100, vm_Meses));
+            }
             return vm_Pv;
         }
 
@@ -181,12 +185,9 @@ namespace TELVOVIO.Calc.Tests
 
             vm_Oper.Calcular();
 
-            double vm_Pv = 0;
-            for (int vm_I = 0; vm_I < 5; vm_I++)
-                vm_Pv += vm_Oper.InstallmentAmounts[vm_I] / (1 + 0.02 * (vm_Oper.DueDates[vm_I] - vm_Oper.DtBase).TotalDays / 30);
             Assert.Equal(1500, vm_Oper.InstallmentAmounts[2]);
             Assert.Equal(vm_Oper.InstallmentAmounts[0], vm_Oper.InstallmentAmounts[4], 2);
-            Assert.Equal(vm_Oper.OptionAmount, vm_Pv, 0.05);
+            Assert.Equal(vm_Oper.OptionAmount, ValorPresente(vm_Oper, 2), 0.05);
             Assert.Equal(2, vm_Oper.TxJurosAP, 2);
         }
 
