@@ -49,10 +49,14 @@ namespace TELVOVIO.Calc
         #endregion
         #region aliquotasIOC
         /// <summary>
-        /// Shared by all instances and loaded lazily. It is not reloaded, and access is
-        /// unsynchronised across threads.
+        /// Shared by all instances and loaded lazily. It is reloaded only when the operation type
+        /// changes, and access is unsynchronised across threads.
         /// </summary>
         private static List<AliquotaIOC> AliquotasIOC;
+        /// <summary>
+        /// Operation type for which AliquotasIOC was loaded.
+        /// </summary>
+        private static ClTpOper TpOperAliquotasIOC;
         #endregion
         #region IocKind
         public IocKind IocKind;
@@ -229,13 +233,14 @@ namespace TELVOVIO.Calc
             PersonKind Ap_TpFJ = TpFJ;
 
             #region Carregamento das Aliquotas de IOC das Tabelas relacionadas
-            // The rate table is read from the database once per process and cached in a static
-            // list. TipoOperCalcIOC from the first call decides whether flat, daily and annual
-            // rates are loaded at all: when the first call is BNDES, every later call sees zero
-            // rates. Table rows take priority over the fixed dates below.
-            if (AliquotasIOC == null)
+            // The rate table is read from the database and cached in a static list, again
+            // whenever TipoOperCalcIOC differs from the cached one: it decides whether flat, daily
+            // and annual rates are loaded at all (BNDES sees zero rates). Table rows take priority
+            // over the fixed dates below.
+            if (AliquotasIOC == null || TpOperAliquotasIOC != TipoOperCalcIOC)
             {
                 AliquotasIOC = new List<AliquotaIOC>();
+                TpOperAliquotasIOC = TipoOperCalcIOC;
                 DataSetTipificadosBase Ds_AliqIOF = new DataSetTipificadosBase(DsAliquota);
                 Ds_AliqIOF.indice = 0;
                 while (Ds_AliqIOF.indice < Ds_AliqIOF.Count)

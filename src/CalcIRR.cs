@@ -373,7 +373,7 @@ namespace TELVOVIO.Calc
             {
                 // Fixed installments keep their amount, and FluxoVarCEmb adds the solved value to
                 // them. Every other installment becomes the solved value.
-                result[i] = (Matemati.L_Round(pCalcOper.InstallmentAmounts[i], 2) != 0 ||
+                result[i] = (Matemati.L_Round(pCalcOper.InstallmentAmounts[i], 2) > 0 ||
                              pCalcOper.VtTipoParc[i] == TipoCalcParcela.Digitado)
                                 ? pCalcOper.InstallmentAmounts[i] + (pTpCalculo.TpClcParc == ClParcela.FluxoVarCEmb ? taxaAux : 0)
                                 : taxaAux;

@@ -66,9 +66,9 @@ namespace TELVOVIO.Calc
         /// </summary> 
         public void Calcular()
         {
-            // The base is a product of two amounts, not a sum. For example, 1000 times 2 gives
-            // 2000.
-            this.valor = Matemati.L_TaxaSobreValor(this.DadosCalc.VlrBruto * this.DadosCalc.OptionAmount, this.valorpercent, 
+            // The base is the interest of the operation: the gross amount less the operation
+            // amount. For example, 1500 less 1200 gives 300.
+            this.valor = Matemati.L_TaxaSobreValor(this.DadosCalc.VlrBruto - this.DadosCalc.OptionAmount, this.valorpercent, 
                                                     Financia.A_VISTA);
         }
 

@@ -12,13 +12,13 @@ namespace TELVOVIO.Calc
     {
         /// <summary>
         /// Whole years between the dates; one is taken off when the end date falls earlier in its
-        /// year than the start. Comparing DayOfYear lets leap years shift this by a day near March.
+        /// year (by month and day) than the start.
         /// </summary>
         public static int L_CalcIdade(DateTime Ci_DtIni, DateTime Ci_DtFim)
         {
             int result = Ci_DtFim.Year - Ci_DtIni.Year;
 
-            if (Ci_DtIni.DayOfYear > Ci_DtFim.DayOfYear)
+            if (Ci_DtIni.Month * 100 + Ci_DtIni.Day > Ci_DtFim.Month * 100 + Ci_DtFim.Day)
             {
                 result -= 1;
             }
@@ -268,13 +268,19 @@ namespace TELVOVIO.Calc
                     else
                     {
                         // This steps one period at a time until the month is allowed by the
-                        // MesesPular range. A range that allows no month loops with no end.
+                        // MesesPular range. A whole year with no allowed month means the range
+                        // skips every month reached, which is a configuration error.
+                        DateTime DtLimite = C1_Dt1Vcto.AddYears(1);
                         while (VerificadorDeFaixas.ValorEstaNaFaixa(faixa, C1_Dt1Vcto.Month) == 0)
                         {
                             Result = L_SomaPeriodos(C1_Dt1Vcto, C1_DiaAniv, C1_RegVcto.TpPer, C1_RegVcto.CodPrc, C1_RegVcto.DiaDF, 1, out C1_Dt1Vcto);
                             if (Result > 0)
                             {
                                 break;
+                            }
+                            if (C1_Dt1Vcto > DtLimite)
+                            {
+                                throw new Exception("erro na configuração do mês que pula, verifique a regra, se foi cadastrado corretamente os meses na regra.");
                             }
                         }
                     }
@@ -365,9 +371,9 @@ namespace TELVOVIO.Calc
                 // calcula o primeiro vencimento
                 Val = L_Clc1Vcto(Cv_DtBase, Cv_RegVcto, ref Cv_Dt1Vcto, ref Vm_DiaAniv);
                 // A first due date at a month end with DiaDF past 28, or later than the
-                // anniversary, keeps DiaDF. In that case the mixed interest and principal schedule
-                // is skipped.
-                if ((Vm_DiaAniv < Cv_RegVcto.DiaDF || Cv_RegVcto.DiaDF > 28))
+                // anniversary, keeps DiaDF for the plain schedule. The mixed interest and principal
+                // schedule takes the first date's day, as below.
+                if ((Vm_DiaAniv < Cv_RegVcto.DiaDF || Cv_RegVcto.DiaDF > 28) && Cv_RegVcto.TpVctos != RegParamVcto.ClVcto.C_VctoRepa)
                 {
                     if (Cv_Dt1Vcto == L_Mes(Cv_Dt1Vcto, 0))
                     {
@@ -380,8 +386,10 @@ namespace TELVOVIO.Calc
                     Vm_DiaAniv = Cv_Dt1Vcto.Day;
 
                     Array.Resize(ref Cv_VtTpParc, Cv_QtddParc);
-                    L_ClcVctosPer(Cv_RegVcto, Vm_DiaAniv, Cv_DtBase, Cv_Dt1Vcto, Cv_QtddParc, ref VtVctoJr);
-                    L_ClcVctosPer(Cv_RegVctoA, Vm_DiaAniv, Cv_DtBase, Cv_Dt1VctoA, Cv_QtddParc, ref VtVctoPr);
+                    if (Val == 0)
+                        Val = L_ClcVctosPer(Cv_RegVcto, Vm_DiaAniv, Cv_DtBase, Cv_Dt1Vcto, Cv_QtddParc, ref VtVctoJr);
+                    if (Val == 0)
+                        Val = L_ClcVctosPer(Cv_RegVctoA, Vm_DiaAniv, Cv_DtBase, Cv_Dt1VctoA, Cv_QtddParc, ref VtVctoPr);
                     L_AgruparVctos2(VtVctoPr, VtVctoJr, Cv_QtddParc, ref Cv_VtVcto, ref Cv_VtTpParc, Cv_RegVcto.TpVctos, Cv_QtdC);
                 }
             Lbl_Continua:

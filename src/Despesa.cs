@@ -318,12 +318,12 @@ namespace TELVOVIO.Calc
 
             // When only the min/max is a percentage, the limit itself becomes the applied value.
             // The first caller already requires pTpIntervaloPercentual, so this branch cannot run
-            // from there.
+            // from there. A zero calculated value gives no proportion, and the result stays 0.
             if (pCalculaPercentual == true && pTpIntervaloPercentual == false)
             {
                 _percentualReturn = pValor;
             }
-            else if (pTpIntervaloPercentual == true)
+            else if (pTpIntervaloPercentual == true && pDespesa.ValorCalculado != 0)
             {
                 _percentualReturn = Matemati.L_Round(pValor * (_percent) / pDespesa.ValorCalculado, 2);
             }

@@ -40,9 +40,10 @@ namespace TELVOVIO.Calc
         /// <param name="Du_DtIni">Data da inicial</param>
         /// <param name="Du_DtFim">data Final</param>
         /// <param name="Cf_CodPrc">código do prcesamento</param>
+        /// <param name="Cf_SoDiasDeSemana">Conta só os feriados de segunda a sexta (os do sábado e do domingo já saem como fim de semana)</param>
         /// <returns>Quantidade de feriado</returns>
         /// <remarks>Feriados de um município e feriados de um estado. Quando o processamento nem municípil nem estadual, "00000".</remarks>
-        public static int L_ContaFeri(DateTime Du_DtIni, DateTime Du_DtFim, string Cf_CodPrc)
+        public static int L_ContaFeri(DateTime Du_DtIni, DateTime Du_DtFim, string Cf_CodPrc, bool Cf_SoDiasDeSemana = false)
         {
             int _prod = 0;
             Int32.TryParse(Cf_CodPrc, out _prod);
@@ -66,7 +67,8 @@ namespace TELVOVIO.Calc
             while (Cp_comp.Compare(ds.Tables[0].DefaultView[Nu_pos], Du_DtFim) <= 0)
             {
                 Int32 prod = Convert.ToInt32(ds.Tables[0].DefaultView[Nu_pos]["FECODPRC"]);
-                if (prod == _prod || prod == 0)
+                if ((prod == _prod || prod == 0) &&
+                    !(Cf_SoDiasDeSemana && (Convert.ToInt16(Convert.ToDateTime(ds.Tables[0].DefaultView[Nu_pos][ClPctCampo]).DayOfWeek) + 1) % 7 < 2))
                 {
                     Nu_Qtd++;
                 }
@@ -108,11 +110,15 @@ namespace TELVOVIO.Calc
 
             // Rounding the span keeps time-of-day differences from dropping a day.
             int Nu_DiasTotais = Convert.ToInt32(TELVOVIO.Util.Matemati.L_Round((Du_DtFim - Du_DtIni).TotalDays));
+            // Going back, the count is negative: the business days from the end date up to the
+            // day before the start, as L_SomaDUC needs for a negative number of days.
+            if (Nu_DiasTotais < 0)
+                return -L_DUC(Du_DtFim.AddDays(-1), Du_DtIni.AddDays(-1), Du_CodPrc);
             int Nu_DiaIni = Convert.ToInt32(Du_DtIni.DayOfWeek);
 
             int Nu_rDu_DiasUte =
                 Nu_DiasTotais - ((Nu_DiasTotais / 7) * 2 + Nu_TbDiasUteis[Nu_DiaIni + Nu_DiasTotais % 7] - Nu_TbDiasUteis[Nu_DiaIni]) -
-                L_ContaFeri(Du_DtIni.AddDays(1), Du_DtFim, Du_CodPrc);
+                L_ContaFeri(Du_DtIni.AddDays(1), Du_DtFim, Du_CodPrc, true);
 
 
             return Nu_rDu_DiasUte;

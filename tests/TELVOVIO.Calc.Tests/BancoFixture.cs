@@ -14,6 +14,7 @@ namespace TELVOVIO.Calc.Tests
         public const string PracaLocal = "35";
         public static readonly DateTime FeriadoNacional = new DateTime(2025, 4, 18);
         public static readonly DateTime FeriadoLocal = new DateTime(2025, 4, 21);
+        public static readonly DateTime FeriadoNoSabado = new DateTime(2025, 11, 15);
         public const string Mercado = "SELIC";
 
         public BancoFixture()
@@ -22,7 +23,7 @@ namespace TELVOVIO.Calc.Tests
             {
                 vm_Con.Open();
                 Executar(vm_Con, "DELETE FROM FERIADO; DELETE FROM ALIQUOTAIOC; DELETE FROM COTACAO");
-                Executar(vm_Con, "INSERT INTO FERIADO (FEDTFER, FECODPRC) VALUES ($1, 0), ($2, $3)", FeriadoNacional, FeriadoLocal, int.Parse(PracaLocal));
+                Executar(vm_Con, "INSERT INTO FERIADO (FEDTFER, FECODPRC) VALUES ($1, 0), ($2, $3), ($4, 0)", FeriadoNacional, FeriadoLocal, int.Parse(PracaLocal), FeriadoNoSabado);
                 // Linha de 2020 com taxas distintas das fixas do período (0,38% e 0,0082% ao dia).
                 Executar(vm_Con, "INSERT INTO ALIQUOTAIOC (IOCDTINI, IOCDTFIM, IOCFISFLAT, IOCFISDIA, IOCFISANO, IOCJURFLAT, IOCJURDIA, IOCJURANO) VALUES ($1, $2, $3, $4, $5, $6, $7, $8)",
                     new DateTime(2020, 1, 1), new DateTime(2020, 12, 31), 0.5, 0.01, 3.65, 0.25, 0.005, 1.5);

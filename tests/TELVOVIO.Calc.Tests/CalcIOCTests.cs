@@ -28,6 +28,9 @@ namespace TELVOVIO.Calc.Tests
         [Fact]
         public void L_ObterAlicotaIOC_LinhaDaTabelaAntesDaTaxaFixa()
         {
+            // BNDES lê a linha sem taxas, e a consulta comum seguinte volta a tê-las.
+            PmEmpr vm_Porte = PmEmpr.Normal;
+            Assert.Equal(0, L_ObterAlicotaIOC(IocKind.Ioc2219, PersonKind.Fisica, new DateTime(2020, 6, 1), 0, "", ref vm_Porte, new ParamIoc(), ClTpOper.BNDES).Flat);
             AliqIoc vm_Fisica = Aliquota(PersonKind.Fisica, new DateTime(2020, 6, 1));
             AliqIoc vm_Juridica = Aliquota(PersonKind.Juridica, new DateTime(2020, 6, 1));
 

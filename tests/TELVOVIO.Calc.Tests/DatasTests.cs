@@ -85,12 +85,31 @@ namespace TELVOVIO.Calc.Tests
                 Vctos(new DateTime(2025, 3, 10), Param(ClPeriodo.C_Mensal, 0, "7"), 5));
             Assert.Equal(Datas_("2025-06-10", "2025-07-10"), Vctos(new DateTime(2025, 3, 10), Param(ClPeriodo.C_Mensal, 0, "1-2;4-5"), 2));
             Assert.Throws<Exception>(() => Vctos(new DateTime(2025, 3, 10), Param(ClPeriodo.C_Mensal, 0, "a-b"), 2));
+            Assert.Throws<Exception>(() => Vctos(new DateTime(2025, 3, 10), Param(ClPeriodo.C_Mensal, 0, "1-12"), 2));
 
             RegParamVcto vm_Param = Param(ClPeriodo.C_Mensal);
             vm_Param.AjustDU = ClAjustDU.C_AjustaPU;
             Assert.Equal(Datas_("2025-04-22", "2025-05-19"), Vctos(new DateTime(2025, 3, 18), vm_Param, 2));
             vm_Param.AjustDU = ClAjustDU.C_AjustaAU;
             Assert.Equal(Datas_("2025-04-17", "2025-05-16"), Vctos(new DateTime(2025, 3, 18), vm_Param, 2));
+        }
+
+        [Fact]
+        public void L_ClcVctos2_RepactuacaoNoFimDoMesESemPrimeiroPrincipal()
+        {
+            RegParamVcto vm_Param = Param(ClPeriodo.C_Mensal);
+            vm_Param.TpVctos = ClVcto.C_VctoRepa;
+            vm_Param.DiaDF = 31;
+            DateTime vm_Dt1 = new DateTime(2025, 4, 30);
+            DateTime vm_Dt1A = new DateTime(2025, 6, 30);
+            DateTime[] vm_Vctos = new DateTime[0];
+            ClTpParc[] vm_Tipos = new ClTpParc[0];
+
+            Assert.Equal(0, Datas.L_ClcVctos2(new DateTime(2025, 3, 10), vm_Param, 3, ref vm_Dt1, ref vm_Vctos, vm_Param, ref vm_Dt1A, ref vm_Tipos, 0));
+            Assert.Equal(Datas_("2025-04-30", "2025-05-30", "2025-06-30"), vm_Vctos);
+            Assert.Equal(ClTpParc.PrincipalWithInterest, vm_Tipos[2]);
+            vm_Dt1A = DateTime.MinValue;
+            Assert.Equal(31, Datas.L_ClcVctos2(new DateTime(2025, 3, 10), vm_Param, 3, ref vm_Dt1, ref vm_Vctos, vm_Param, ref vm_Dt1A, ref vm_Tipos, 0));
         }
 
         [Fact]

@@ -76,7 +76,7 @@ namespace TELVOVIO.Calc.Tests
             Assert.Equal(27.15, Calcular(vm_Oper, new CalcTxVlrBrtxPrazo(vm_Oper, 0.01, vm_Regra)), 2);   // 1.500 × 181 dias
             Assert.Equal(52.50, Calcular(vm_Oper, new CalcTxVlrFinxMeses(1)), 2);                    // 1.050 × 5 meses
             Assert.Equal(21.00, Calcular(vm_Oper, new CalcTxVlrLibOpTac(vm_Oper, 2)), 2);            // 1.000 + TAC
-            Assert.Equal(18.00, Calcular(vm_Oper, new CalcTxVlrJurosOp(vm_Oper, 0.001)), 2);         // 1.500 × 1.200
+            Assert.Equal(30.00, Calcular(vm_Oper, new CalcTxVlrJurosOp(vm_Oper, 10)), 2);            // juros: 1.500 − 1.200
             Assert.Equal(30.00, Calcular(vm_Oper, new CalcTxVlrLibOP(vm_Oper, 3, vm_Regra)), 2);
             Assert.Equal(6.00, Calcular(vm_Oper, new CalcTxVlrSeguro(vm_Oper, 3)), 2);
             Assert.Equal(6.00, Calcular(vm_Oper, new CalcTxVlrDesp3(vm_Oper, 2)), 2);
@@ -143,6 +143,10 @@ namespace TELVOVIO.Calc.Tests
             };
             Assert.Equal(24, Calcular(vm_Oper, new CalcValorPercentualSobre(3, ComponentesCalc.Option, vm_Regra)), 2);
             Assert.Equal(2, vm_Regra.PercentualAplicado, 2);
+            // Componente que dá zero levado ao mínimo: sem proporção, o percentual aplicado fica 0.
+            vm_Regra = new RegraPoliticaDespesa { ValorMinimo = 40, TipoEdicaoVlrTela = TipoIntervaloDespesa.Percentual };
+            Assert.Equal(40, Calcular(vm_Oper, new CalcValorPercentualSobre(0, ComponentesCalc.Option, vm_Regra)), 2);
+            Assert.Equal(0, vm_Regra.PercentualAplicado);
             // Valor fixo com mínimo em percentual: a base vem do tipo de cálculo original
             // (ValorDespesa: operação, 5% = 60; DespRetornoContrato: bruto, 5% = 75).
             Assert.Equal(60, Calcular(vm_Oper, new CalcValorFixoLimitadoA(10, ComponentesCalc.Option, 0, 5000, new RegraPoliticaDespesa

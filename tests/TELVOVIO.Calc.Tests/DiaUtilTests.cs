@@ -19,6 +19,10 @@ namespace TELVOVIO.Calc.Tests
             Assert.Equal(1, DiaUtil.L_DUC(Quinta, Terca, PracaLocal));
             Assert.Equal(2, DiaUtil.L_DUC(Quinta, Terca));
             Assert.Equal(3, DiaUtil.L_DUC(new DateTime(2025, 3, 3), new DateTime(2025, 3, 6)));
+            // Feriado no sábado 15/11 sai uma vez só; de trás para a frente a contagem é negativa.
+            Assert.Equal(1, DiaUtil.L_DUC(new DateTime(2025, 11, 14), new DateTime(2025, 11, 17)));
+            Assert.Equal(-1, DiaUtil.L_DUC(Terca, Quinta, PracaLocal));
+            Assert.Equal(Quinta, DiaUtil.L_SomaDUC(Terca, -1, PracaLocal));
         }
 
         [Fact]
