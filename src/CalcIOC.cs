@@ -699,7 +699,7 @@ namespace TELVOVIO.Calc
             {
                 double Bi_TotIoc = 0;
                 // Days beyond a standard first 30-day period, floored at zero.
-                double Bi_DiasPrim = ((double)(Io_VtVcto[0] - Io_DtRef).TotalDays) - 30;
+                double Bi_DiasPrim = (Io_VtVcto[0] - Io_DtRef).TotalDays - 30;
                 if (Bi_DiasPrim < 0)
                 {
                     Bi_DiasPrim = 0;

@@ -420,7 +420,7 @@ namespace TELVOVIO.Calc
 
         /// <summary>
         /// Order matters to callers: named expenses first, then commission, TAC and IOC, then the
-        /// free list. The cast of `despesa` expects DespesaLista to enumerate IDespesa.
+        /// free list.
         /// </summary>
         public IDespesa[] TodasDespesas
         {
@@ -429,7 +429,7 @@ namespace TELVOVIO.Calc
                 List<IDespesa> ld = new List<IDespesa>();
 
                 if (Seguro != null) ld.Add(Seguro);
-                if (Cpmf != null) ld.Add((IDespesa)Cpmf);
+                if (Cpmf != null) ld.Add(Cpmf);
                 if (Despesa3 != null) ld.Add(Despesa3);
                 if (Despesa4 != null) ld.Add(Despesa4);
                 if (Despesax != null) ld.Add(Despesax);
@@ -437,9 +437,9 @@ namespace TELVOVIO.Calc
                 if (Despesaz != null) ld.Add(Despesaz);
                 if (Comissao != null) ld.Add(Comissao);
                 if (TacFee != null) ld.Add(TacFee);
-                if (Ioc != null) ld.Add((IDespesa)Ioc);
+                if (Ioc != null) ld.Add(Ioc);
 
-                ld.AddRange((IEnumerable<IDespesa>)despesa);
+                ld.AddRange(despesa);
 
                 return ld.ToArray();
             }
@@ -478,7 +478,7 @@ namespace TELVOVIO.Calc
         {
             tpcalculo = new FormaDaExecucaoDoCalculo();
             tpjr = new Juros();
-            ioc = new DespesaIOC((IDadosCalc)this, Debita.Sim, Financia.Sim,
+            ioc = new DespesaIOC(this, Debita.Sim, Financia.Sim,
                 IocKind.Ioc2219);
             tac = new Despesa(this, Debita.Sim, Financia.Sim);
             comissao = new Despesa(this, Debita.Sim, Financia.Sim);
@@ -754,7 +754,7 @@ namespace TELVOVIO.Calc
                     for (int vm_I = 0; vm_I < vm_Despesas.Length; vm_I++)
                         if ((vm_Despesas[vm_I].Financiar == Financia.Sim &&
                              vm_Despesas[vm_I].Isentar == false) ||
-                            (object)vm_Despesas[vm_I] is DespesaIOC)
+                            vm_Despesas[vm_I] is DespesaIOC)
                             pCalcOper.RequestedAmount -=
                                 vm_Despesas[vm_I].ValorCalculado;
                 }
@@ -1718,7 +1718,7 @@ namespace TELVOVIO.Calc
                     Vm_TotVlrPar = Vm_TotVlrPar +
                                    Cp_Valores.InstallmentAmounts[Ci_I];
                 if (Vm_TotVlrPar >=
-                    Convert.ToDouble(Cp_Valores.OptionAmount))
+                    Cp_Valores.OptionAmount)
                     return;
                 for (int Ci_I = 0; Ci_I < Cp_Valores.InstallmentCount; Ci_I++)
                     if (Cp_Valores.VtParcOri[Ci_I] == 0.0)
@@ -1743,7 +1743,7 @@ namespace TELVOVIO.Calc
                 // present values sum to the gross value.
                 double vm_VlrBruto = Cp_Valores.OptionAmount != 0
                     ? Cp_Valores.OptionAmount
-                    : Convert.ToDouble(Cp_Valores.RequestedAmount);
+                    : Cp_Valores.RequestedAmount;
                 double vm_Total = 0;
 
                 for (int vm_I = 0; vm_I < Cp_Valores.InstallmentCount; vm_I++)

@@ -164,7 +164,7 @@ namespace TELVOVIO.Calc
 			// exceed PrzADecMes and the days from the base date to amortization exceed
 			// PrzDecorDia. Both comparisons are strict, so equal values fall through to the plain
 			// rate.
-			if ((Datas.L_ClcMeses(FDtAmortizacao, FDtVctoOper)>PrzADecMes) && ((this.FDtAmortizacao.Subtract(this.DtBaseOper).TotalDays) > Convert.ToDouble(PrzDecorDia)))
+			if ((Datas.L_ClcMeses(FDtAmortizacao, FDtVctoOper)>PrzADecMes) && ((this.FDtAmortizacao.Subtract(this.DtBaseOper).TotalDays) > PrzDecorDia))
 			{
 				IDALDados ADODados = FactoryDados.CreateDALDados(TELVOVIO.Dados.Ambiente.SistemaPadrao);
 				// The first argument, 1, queries the quotation at the base date. The rate comes

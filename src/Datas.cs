@@ -436,7 +436,7 @@ namespace TELVOVIO.Calc
             // Days are rounded to months of 30. If the first due date is exactly that many months
             // after the base date, the grace is months times 30. For example, 31 days that land on
             // the one-month anniversary give 30.
-            int VmMeses = Convert.ToInt32(Matemati.L_Round(Convert.ToDouble(Result.Days / 30d), 0));
+            int VmMeses = Convert.ToInt32(Matemati.L_Round(Result.Days / 30d, 0));
             if ((L_ProxAniv(pDatabase, VmMeses, 0) == pData1Vcto) & p3060Aniversario)
                 return (VmMeses * 30);
 
