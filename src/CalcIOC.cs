@@ -827,7 +827,7 @@ namespace TELVOVIO.Calc
                 {
                     #region Contratos Originados como Leilão TAC
                     DateTime Bi_DtBase = DtBaseOrig;
-                    double[] L_VtPrinc_IofOrig = new double[Io_QtddParc];
+                    double[] L_VtPrinc_IofOrig;
 
                     CalcUtil.L_PrinsParc(Io_ClPrinc, ClParcela.ProprioVtParc, PrincOrig, Io_QtddParc, Io_DtRef, Io_VtParc,
                         Io_Juros, Matemati.L_Fin(CalcIRR.ComputeIrr(InterestSystemKind.Composto, ClFmJuros.C_PorDentro, PrincOrig, Io_DtRef, Io_VtParc, Io_VtVcto, 0, 360d, CalcIRR.DayCountConvention.CalendarDays, string.Empty),
@@ -967,8 +967,6 @@ namespace TELVOVIO.Calc
                 return;
             }
 
-            DateTime[] pVtDtVcto = pVtDtVctoIoc;
-
             switch (IocKind)
             {
                 case IocKind.IocIsento:
@@ -982,13 +980,13 @@ namespace TELVOVIO.Calc
                 case IocKind.Ioc2219SaldoDevedorIncluindoJurosCarencia:
                     {
                         ClPrincParc Bi_ClPrinc = IocKind == IocKind.Ioc2219SaldoDevedorIncluindoJurosCarencia ? ClPrincParc.SldDevInclJrCar : ClPrincParc.SaldoDevedor;
-                        Ci_VlrIoc = L_IocD2219B(pValorSol, pQtdParcela, pDatabase, pVtDtVcto, pVtVlrPrincParc, pTpJr, pTxJurosCL,
+                        Ci_VlrIoc = L_IocD2219B(pValorSol, pQtdParcela, pDatabase, pVtDtVctoIoc, pVtVlrPrincParc, pTpJr, pTxJurosCL,
                             pVtVlrParc, Bi_ClPrinc, ref iocPerInstallment, ref Ci_VtIOCFlat);
                         break;
                     }
                 case IocKind.Ioc2219SaldoDevedorOpPrice:
                     {
-                        Ci_VlrIoc = L_IocD2219B(pValorOpcz, pQtdParcela, pDatabase, pVtDtVcto, pVtVlrPrincParc, pTpJr, pTxJurosCL,
+                        Ci_VlrIoc = L_IocD2219B(pValorOpcz, pQtdParcela, pDatabase, pVtDtVctoIoc, pVtVlrPrincParc, pTpJr, pTxJurosCL,
                             pVtVlrParc, ClPrincParc.SaldoDevedor, ref iocPerInstallment, ref Ci_VtIOCFlat);
                         break;
                     }
@@ -999,7 +997,7 @@ namespace TELVOVIO.Calc
                     }
                 case IocKind.IocMeuCashCard:
                     {
-                        Ci_VlrIoc = L_IocD2219B(pValorSol, pQtdParcela, pDatabase, pVtDtVcto, pVtVlrPrincParc, pTpJr, pTxJurosCL,
+                        Ci_VlrIoc = L_IocD2219B(pValorSol, pQtdParcela, pDatabase, pVtDtVctoIoc, pVtVlrPrincParc, pTpJr, pTxJurosCL,
                             pVtVlrParc, ClPrincParc.VRG_Jr_Igual, ref iocPerInstallment, ref Ci_VtIOCFlat);
                         break;
                     }

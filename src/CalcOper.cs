@@ -1698,18 +1698,11 @@ namespace TELVOVIO.Calc
                      Cp_Calculo.TpClcParc == ClParcela.FluxoVarSEmb3030)
             {
                 Cp_Valores.VlrParc = 0;
-                double Vm_VlrPer =
-                    CalcUtil.InterestPeriodDays(Cp_Valores.InterestType.TpPer);
                 // The variable flow is rebuilt from the original installments on every pass. If
                 // the total falls short of the operation value, each installment that was
                 // originally zero gets one extra cent to push the solver forward.
                 Cp_Valores.VtParcOri.CopyTo(Cp_Valores.InstallmentAmounts,
                     0); // copiando o original
-                double Vm_MM = Matemati.L_Fin(Cp_Valores.TxJurosAP,
-                    Matemati.FinancialReturnType.Mensal,
-                    Cp_Valores.InterestType.TpSC,
-                    Matemati.FinancialReturnType.Mensal,
-                    360.0 / Vm_VlrPer);
                 string Vm_VecFinancia = string.Empty;
                 Cp_Valores.InstallmentAmounts = L_FluxoVar(Cp_Calculo, Cp_Valores,
                     DayCountConvention.CalendarDays, Vm_VecFinancia);
@@ -1784,8 +1777,6 @@ namespace TELVOVIO.Calc
             }
             else if (Cp_Calculo.TpClcParc == ClParcela.ParcelaVRGFinal)
             {
-                double vm_VlrPer =
-                    CalcUtil.InterestPeriodDays(Cp_Valores.InterestType.TpPer);
                 for (int Ci_I = 0; Ci_I < Cp_Valores.InstallmentCount; Ci_I++)
                     Cp_Valores.InstallmentAmounts[Ci_I] = 0;
 

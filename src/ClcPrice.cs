@@ -12,13 +12,11 @@ namespace TELVOVIO.Calc
         public double CalcPrice(int Pp_QtddPar, int Pp_DiasCar, int Pp_NMesCar, char Pp_TpFJ, double Pp_TxClcAM, DateTime Pp_DtBase)
         {
             System.DateTime[] Pm_NDtVcto = new DateTime[Pp_QtddPar];
-            double[] Pm_NVlrPrinc = new double[Pp_QtddPar];
+            double[] Pm_NVlrPrinc;
             double[] Pm_NVlrParc = new double[Pp_QtddPar];
             double[] Pm_NVlrJr = new double[Pp_QtddPar];
             double[] Pm_VarTxJrPrinc = new double[Pp_QtddPar];
-            DateTime Pm_DtVcto1;
-
-            Pm_DtVcto1 = new DateTime();
+            DateTime Pm_DtVcto1 = new DateTime();
             RegParamVcto Pm_PrmDtVcto = new RegParamVcto(RegParamVcto.ClVcto.C_Vari1Vcto, RegParamVcto.ClPeriodo.C_Mensal,
                 RegParamVcto.ClDayCountBasis.C_DC, RegParamVcto.ClAjustDU.C_NaoAjusta, "", Pp_DiasCar, 0, 0, 0, Pp_NMesCar, "");
 
@@ -54,8 +52,7 @@ namespace TELVOVIO.Calc
             Array.Resize(ref Pm_CalcIOC.iocPerInstallment, Pp_QtddPar);
             Array.Clear(Pm_CalcIOC.iocPerInstallment, 0, Pm_CalcIOC.iocPerInstallment.Length);
 
-            double Pm_VIocCalc = 0;
-            Pm_VIocCalc = Pm_CalcIOC.L_IocD2219B(1000000, Pp_QtddPar, Pp_DtBase,
+            double Pm_VIocCalc = Pm_CalcIOC.L_IocD2219B(1000000, Pp_QtddPar, Pp_DtBase,
                 Pm_NDtVcto,
                 Pm_NVlrPrinc, Pm_RegParamJr, Pp_TxClcAM, Pm_NVlrParc, ClPrincParc.Amortizacao, ref Pm_NVlrJr, ref Pm_VarTxJrPrinc);
 

@@ -67,7 +67,7 @@ namespace TELVOVIO.Calc
                 Result = DiaUtil.L_SomaDUC(L_Mes(Pd_DtIni, 0), Pd_DiaDF, Pd_CodPrc);
             }
 
-            int i = L_SomaPeriodos(Result, 0, RegParamVcto.ClPeriodo.C_Mensal_DU, Pd_CodPrc, Pd_DiaDF, Pd_QtddMes, out Result);
+            L_SomaPeriodos(Result, 0, RegParamVcto.ClPeriodo.C_Mensal_DU, Pd_CodPrc, Pd_DiaDF, Pd_QtddMes, out Result);
             return Result;
         }
         public static DateTime L_ProxAniv(DateTime Pa_DtIni, int Pa_QtddMes, int Pa_DiaAniv)

@@ -21,13 +21,12 @@ namespace TELVOVIO.Calc
         //Igualdade
         public override bool Equals(object obj)
         {
-            var lib = this;
             // obj must be a Liberacao; null or another type throws on this cast.
             var l = (Liberacao)obj;
-            return lib.MovementCode == l.MovementCode &&
-                lib.TpBene == l.TpBene &&
-                Convert.ToDecimal(lib.ReleasedAmount) == Convert.ToDecimal(l.ReleasedAmount) &&
-                Convert.ToDecimal(lib.VlrLibLiq) == Convert.ToDecimal(l.VlrLibLiq);
+            return MovementCode == l.MovementCode &&
+                TpBene == l.TpBene &&
+                Convert.ToDecimal(ReleasedAmount) == Convert.ToDecimal(l.ReleasedAmount) &&
+                Convert.ToDecimal(VlrLibLiq) == Convert.ToDecimal(l.VlrLibLiq);
         }
 
         public override int GetHashCode()
