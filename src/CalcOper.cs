@@ -1075,7 +1075,7 @@ namespace TELVOVIO.Calc
                             Matemati.FinancialReturnType.Mensal,
                             pCalcOper.InterestType.TpSC,
                             Matemati.FinancialReturnType.Periodo,
-                            0.08333333333333333) - 1), 2); // 30 / 360.0
+                            30 / 360.0) - 1), 2);
 
                     if (pCalcOper.InstallmentCount - 1 == vm_I)
                     {
@@ -1443,9 +1443,9 @@ namespace TELVOVIO.Calc
 
             double vm_MM = 0;
             if (pBaseClcCET == ClBaseClcJr.C_360)
-                vm_MM = 0.08333333333333333; //30 / 360.0
+                vm_MM = 30 / 360.0;
             else
-                vm_MM = 0.0821917808219178; //30 / 365.0;
+                vm_MM = 30 / 365.0;
 
             double vm_Exponent = ComputeIrr(InterestSystemKind.Exponencial,
                 ClFmJuros.C_PorDentro, pCalcOper.NetAmount,
@@ -1480,7 +1480,7 @@ namespace TELVOVIO.Calc
                 Matemati.FinancialReturnType.Mensal,
                 InterestSystemKind.Exponencial,
                 Matemati.FinancialReturnType.Mensal,
-                0.08333333333333333), 4);
+                30 / 360.0), 4);
         }
 
 
