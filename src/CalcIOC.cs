@@ -638,8 +638,8 @@ namespace TELVOVIO.Calc
         /// </summary>
         public double L_IocD2219B(double Io_VlrOper, int Io_QtddParc, DateTime Io_DtRef, DateTime[] Io_VtVcto, double[] Io_VtPrinc, Juros Io_Juros, double Io_TxJurosCL, double[] Io_VtParc, ClPrincParc Io_ClPrinc, ref double[] Io_VtIoc)
         {
-            double[] Bi_Zzz = new double[Io_QtddParc];
-            return L_IocD2219B(Io_VlrOper, Io_QtddParc, Io_DtRef, Io_VtVcto, Io_VtPrinc, Io_Juros, Io_TxJurosCL, Io_VtParc, Io_ClPrinc, ref Io_VtIoc, ref Bi_Zzz);
+            double[] Bi_VtIocFlat = new double[Io_QtddParc];
+            return L_IocD2219B(Io_VlrOper, Io_QtddParc, Io_DtRef, Io_VtVcto, Io_VtPrinc, Io_Juros, Io_TxJurosCL, Io_VtParc, Io_ClPrinc, ref Io_VtIoc, ref Bi_VtIocFlat);
         }
         /// <summary>
         /// Computes the tax per installment into Io_VtIoc and Io_VtIocFlat and returns the total.

@@ -146,30 +146,30 @@ namespace TELVOVIO.Calc
                 return 0;
 
             // Newton-Rapson...
-            double anterior2 = 0;
+            double parcelaAnterior = 0;
             // This solves the level installment x for which Σ x·discount factor equals the
             // principal. The equation is linear, so the Newton step usually lands at once, and a
             // second pass confirms it within 0.001.
-            double taxa2 = Ir_VlrPres / qtd;
+            double parcela = Ir_VlrPres / qtd;
             int cont2 = 0;
-            while (Math.Abs(anterior2 - taxa2) > 0.001)
+            while (Math.Abs(parcelaAnterior - parcela) > 0.001)
             {
-                anterior2 = taxa2;
+                parcelaAnterior = parcela;
                 double soma = 0;
                 double soma1 = 0;
                 for (int i = 0; i < qtd; i++)
                 {
                     double fator = 1 / Matemati.L_Fin(Ir_TxEfet, RetFin.C_Fator, InterestSystemKind.C_Composto, RetFin.C_Prc,
                                                       d[i] / Ir_BaseClc);
-                    soma += anterior2 * fator;
+                    soma += parcelaAnterior * fator;
                     soma1 += fator;
                 }
-                taxa2 = taxa2 - ((Matemati.L_Round(soma, 9) - Ir_VlrPres) / soma1);
+                parcela = parcela - ((Matemati.L_Round(soma, 9) - Ir_VlrPres) / soma1);
                 cont2++;
                 if (cont2 > MAXLOOPING) JDErro.GerarErro(105);
             }
 
-            return taxa2;
+            return parcela;
         }
 
         /// <summary>
@@ -229,31 +229,31 @@ namespace TELVOVIO.Calc
                 return 0;
 
             // The starting daily simple rate is gross / (principal · last day).
-            double anterior3 = bruto / (Ir_VlrPres * d[qtd - 1]);
-            double taxa3 = 0;
-            int cont3 = 0;
-            while (Matemati.L_Round(taxa3, 9) != Matemati.L_Round(anterior3, 9))
+            double anterior = bruto / (Ir_VlrPres * d[qtd - 1]);
+            double taxa = 0;
+            int cont = 0;
+            while (Matemati.L_Round(taxa, 9) != Matemati.L_Round(anterior, 9))
             {
-                taxa3 = anterior3;
+                taxa = anterior;
 
                 double den = 0;
                 double D = 0;
                 for (int i = 0; i < qtd; i++)
                 {
-                    den += Ir_VlrParc[i] / (1 + (taxa3 * d[i]));
-                    D = D + (1 / (1 + (taxa3 * d[i]))) - (Ir_VlrParc[i] * d[i] / Math.Pow((1 + (taxa3 * d[i])), 2));
+                    den += Ir_VlrParc[i] / (1 + (taxa * d[i]));
+                    D = D + (1 / (1 + (taxa * d[i]))) - (Ir_VlrParc[i] * d[i] / Math.Pow((1 + (taxa * d[i])), 2));
                 }
 
-                double x = taxa3 - ((den - Ir_VlrPres) / D);
-                // Clamping at zero keeps every 1 + taxa3·d_i positive for non-negative terms.
+                double x = taxa - ((den - Ir_VlrPres) / D);
+                // Clamping at zero keeps every 1 + taxa·d_i positive for non-negative terms.
                 if (x < 0) x = 0;
-                anterior3 = Matemati.L_Round(x, 15);
-                cont3++;
-                if (cont3 > MAXLOOPING) JDErro.GerarErro(105);
+                anterior = Matemati.L_Round(x, 15);
+                cont++;
+                if (cont > MAXLOOPING) JDErro.GerarErro(105);
             }
             // The daily rate becomes a percentage for the base period. For example, 0.0005 with
             // base 30 gives 1.5.
-            return Matemati.L_Round(anterior3, 9) * Ir_BaseClc * 100;
+            return Matemati.L_Round(anterior, 9) * Ir_BaseClc * 100;
         }
 
         /// <summary>
@@ -274,8 +274,6 @@ namespace TELVOVIO.Calc
 
             var VtVctoFilt = new DateTime[0];
 
-            double taxaAutal = pCalcOper.TxJurosAP;
-
             var VtDtCalcPrc = new DateTime[pCalcOper.DueDates.Length];
             double taxa;
             if (pTpCalculo.TpClcParc == ClParcela.FluxoVarSEmb3030)
@@ -291,7 +289,7 @@ namespace TELVOVIO.Calc
             }
             else
             {
-                taxa = taxaAutal;
+                taxa = pCalcOper.TxJurosAP;
                 pCalcOper.DueDates.CopyTo(VtDtCalcPrc, 0);
             }
 
@@ -354,14 +352,14 @@ namespace TELVOVIO.Calc
 
                 if (pCalcOper.InterestType.TpSC == InterestSystemKind.C_Simples)
                 {
-                    double digitalPeriod = CalcUtil.InterestPeriodDays(pCalcOper.InterestType.TpPer);
-                    taxaAux = ComputeIrrSimple(vlrAux, pCalcOper.DtBase, result, VtVctoFilt, taxa, digitalPeriod, pDUDC,
+                    double diasPeriodo = CalcUtil.InterestPeriodDays(pCalcOper.InterestType.TpPer);
+                    taxaAux = ComputeIrrSimple(vlrAux, pCalcOper.DtBase, result, VtVctoFilt, taxa, diasPeriodo, pDUDC,
                                      Fv_CodPrc, ClFmJuros.C_PorDentro);
                 }
                 else
                 {
-                    double digitalPeriod = CalcUtil.InterestPeriodDays(pCalcOper.InterestType.TpPer);
-                    taxaAux = ComputeIrrCompound(vlrAux, pCalcOper.DtBase, result, VtVctoFilt, taxa, digitalPeriod, pDUDC, Fv_CodPrc);
+                    double diasPeriodo = CalcUtil.InterestPeriodDays(pCalcOper.InterestType.TpPer);
+                    taxaAux = ComputeIrrCompound(vlrAux, pCalcOper.DtBase, result, VtVctoFilt, taxa, diasPeriodo, pDUDC, Fv_CodPrc);
                 }
                 taxaAux = Matemati.L_Round(taxaAux, 2);
 

@@ -9,8 +9,8 @@ namespace TELVOVIO.Calc
 	/// </summary>
 	public class CalcSelic
 	{
-		private	double	pTaxa;
-		private	string	pTpTx;
+		private	double	FTaxa;
+		private	string	FTpTx;
 		/// <summary>
 		/// 2079-02-02 serves as the default for dates the constructor does not supply; every
 		/// constructor call overwrites it.
@@ -32,14 +32,14 @@ namespace TELVOVIO.Calc
 		#region Propriedades
 		public	double Taxa
 		{
-			get { return pTaxa; }
-			set { pTaxa = value; }
+			get { return FTaxa; }
+			set { FTaxa = value; }
 		}
 
 		public	string RateType
 		{
-			get { return pTpTx; }
-			set { pTpTx = value; }
+			get { return FTpTx; }
+			set { FTpTx = value; }
 		}
 
 		public DateTime DtVctoOper
