@@ -499,7 +499,7 @@ namespace TELVOVIO.Calc
                 else
                 {
                     Ao_AliqIoc.Flat = 0.0038;
-                    Ao_AliqIoc.LimiteOperacaoReduzida = 30000;
+                    Ao_AliqIoc.LimiteOperacaoReduzida = ConstIoc.C_IocJurLmtOperRed_Apos08042011;
                     double valorLimite = ObterValorLimiteOperacaoReduzida(Ai_RegAliq.LmtIocRd, Ao_AliqIoc.LimiteOperacaoReduzida);
                     if (PermitirAliquotaReduzidaIOC(Ai_VlrOper, valorLimite, Ai_GrpCli, Ai_RegAliq.GrpIocRd, Ai_PmEmpr))
                     {
@@ -529,7 +529,7 @@ namespace TELVOVIO.Calc
                 else
                 {
                     Ao_AliqIoc.Flat = 0.0038;
-                    Ao_AliqIoc.LimiteOperacaoReduzida = 30000;
+                    Ao_AliqIoc.LimiteOperacaoReduzida = ConstIoc.C_IocJurLmtOperRed_Apos02122011;
                     double valorLimite = ObterValorLimiteOperacaoReduzida(Ai_RegAliq.LmtIocRd, Ao_AliqIoc.LimiteOperacaoReduzida);
                     if (PermitirAliquotaReduzidaIOC(Ai_VlrOper, valorLimite, Ai_GrpCli, Ai_RegAliq.GrpIocRd, Ai_PmEmpr))
                     {
@@ -559,7 +559,7 @@ namespace TELVOVIO.Calc
                 else
                 {
                     Ao_AliqIoc.Flat = 0.0038;
-                    Ao_AliqIoc.LimiteOperacaoReduzida = 30000;
+                    Ao_AliqIoc.LimiteOperacaoReduzida = ConstIoc.C_IocJurLmtOperRed_Apos23052012;
                     double valorLimite = ObterValorLimiteOperacaoReduzida(Ai_RegAliq.LmtIocRd, Ao_AliqIoc.LimiteOperacaoReduzida);
                     if (PermitirAliquotaReduzidaIOC(Ai_VlrOper, valorLimite, Ai_GrpCli, Ai_RegAliq.GrpIocRd, Ai_PmEmpr))
                     {
